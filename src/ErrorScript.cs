@@ -15,7 +15,7 @@ public class ErrorScript : MonoBehaviour
     public TMP_Text feedbackText;
     public GameObject codeErrorPanel;
 
-    private PC connectedComputer;
+    private IComputer connectedComputer;
 
     private string errorCode = @"using UnityEngine;
 
@@ -59,7 +59,7 @@ public class WallDisabler : MonoBehaviour
             optionButtons[i].onClick.AddListener(() => CheckAnswer(options[index]));
         }
     }
-    public void SetConnectedComputer(PC computer)
+    public void SetConnectedComputer(IComputer computer)
     {
         connectedComputer = computer;
     }

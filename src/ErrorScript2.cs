@@ -15,7 +15,7 @@ public class ErrorScript2 : MonoBehaviour
     public TMP_Text feedbackText;
     public GameObject codeErrorPanel;
 
-    private PC connectedComputer;
+    private IComputer connectedComputer;
 
     private string errorCode = @"using UnityEngine;
 
@@ -57,7 +57,7 @@ public class PlatformMover : MonoBehaviour
         }
     }
     //Присоединение к компьютерному объекту
-    public void SetConnectedComputer(PC computer)
+    public void SetConnectedComputer(IComputer computer)
     {
         connectedComputer = computer;
     }

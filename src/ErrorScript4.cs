@@ -13,7 +13,7 @@ public class ErrorScript4 : MonoBehaviour
     public TMP_Text feedbackText;
     public GameObject codeErrorPanel;
 
-    private PC connectedComputer;
+    private IComputer connectedComputer;
 
     private string errorCode = @"void Update()
 {
@@ -51,7 +51,7 @@ public class ErrorScript4 : MonoBehaviour
             optionButtons[i].onClick.AddListener(() => CheckAnswer(options[index]));
         }
     }
-    public void SetConnectedComputer(PC computer)
+    public void SetConnectedComputer(IComputer computer)
     {
         connectedComputer = computer;
     }

@@ -14,7 +14,7 @@ public class ErrorScript5 : MonoBehaviour
     public TMP_Text feedbackText;
     public GameObject codeErrorPanel;
 
-    private PC connectedComputer;
+    private IComputer connectedComputer;
 
     private string errorCode = @"void Update()
 {
@@ -52,7 +52,7 @@ public class ErrorScript5 : MonoBehaviour
             optionButtons[i].onClick.AddListener(() => CheckAnswer(options[index]));
         }
     }
-    public void SetConnectedComputer(PC computer)
+    public void SetConnectedComputer(IComputer computer)
     {
         connectedComputer = computer;
     }

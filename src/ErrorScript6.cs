@@ -14,7 +14,7 @@ public class ErrorScript6 : MonoBehaviour
     public TMP_Text feedbackText;
     public GameObject codeErrorPanel;
 
-    private PC connectedComputer;
+    private IComputer connectedComputer;
 
     private string errorCode = @"using UnityEngine;
 
@@ -56,7 +56,7 @@ public class ObjectSpawner : MonoBehaviour
             optionButtons[i].onClick.AddListener(() => CheckAnswer(options[index]));
         }
     }
-    public void SetConnectedComputer(PC computer)
+    public void SetConnectedComputer(IComputer computer)
     {
         connectedComputer = computer;
     }

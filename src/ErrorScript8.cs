@@ -14,7 +14,7 @@ public class ErrorScript8 : MonoBehaviour
     public TMP_Text feedbackText;
     public GameObject codeErrorPanel;
 
-    private PC connectedComputer;
+    private IComputer connectedComputer;
 
     private string errorCode = @"using UnityEngine;
 
@@ -53,7 +53,7 @@ public class DoorController : MonoBehaviour
             optionButtons[i].onClick.AddListener(() => CheckAnswer(options[index]));
         }
     }
-    public void SetConnectedComputer(PC computer)
+    public void SetConnectedComputer(IComputer computer)
     {
         connectedComputer = computer;
     }

@@ -7,7 +7,7 @@ using TMPro;
 /// marks it solved, and a required disk then unlocks a second panel. Wasps in its trigger set it to
 /// the interfered state.
 /// </summary>
-public class PC : MonoBehaviour
+public class PC : MonoBehaviour, IComputer
 {
     [Header("Platform Settings")]
     public PlatformActionType actionType = PlatformActionType.ActivateMovement;
@@ -114,21 +114,13 @@ public class PC : MonoBehaviour
             secondCodePanel.SetActive(true);
             Time.timeScale = 0f;
 
-            ErrorScript errorScript = secondCodePanel.GetComponent<ErrorScript>();
-            if (errorScript != null)
-            {
-                errorScript.SetConnectedComputer(this);
-            }
+            secondCodePanel.SendMessage("SetConnectedComputer", this, SendMessageOptions.DontRequireReceiver);
         }
     }
 
     private void ConnectToPanel()
     {
-        ErrorScript errorScript = codeErrorPanel.GetComponent<ErrorScript>();
-        if (errorScript != null)
-        {
-            errorScript.SetConnectedComputer(this);
-        }
+        codeErrorPanel.SendMessage("SetConnectedComputer", this, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>

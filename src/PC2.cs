@@ -5,7 +5,7 @@ using TMPro;
 /// Variant of PC whose movement action is split across the two tasks: the first code starts
 /// horizontal movement and the second, after the disk, starts vertical movement.
 /// </summary>
-public class PC2 : MonoBehaviour
+public class PC2 : MonoBehaviour, IComputer
 {
     [Header("Platform Settings")]
     public PlatformActionType actionType = PlatformActionType.ActivateMovement;
@@ -123,21 +123,13 @@ public class PC2 : MonoBehaviour
             secondCodePanel.SetActive(true);
             Time.timeScale = 0f;
 
-            ErrorScript errorScript = secondCodePanel.GetComponent<ErrorScript>();
-            if (errorScript != null)
-            {
-                errorScript.SetConnectedComputer(this);
-            }
+            secondCodePanel.SendMessage("SetConnectedComputer", this, SendMessageOptions.DontRequireReceiver);
         }
     }
 
     private void ConnectToPanel()
     {
-        ErrorScript errorScript = codeErrorPanel.GetComponent<ErrorScript>();
-        if (errorScript != null)
-        {
-            errorScript.SetConnectedComputer(this);
-        }
+        codeErrorPanel.SendMessage("SetConnectedComputer", this, SendMessageOptions.DontRequireReceiver);
     }
 
     public void ExecutePlatformAction()

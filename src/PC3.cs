@@ -7,7 +7,7 @@ using TMPro;
 /// solved, then, if a disk is required, a second panel runs once the disk is in. Wasps in its
 /// trigger jam it until all of them leave.
 /// </summary>
-public class PC3 : MonoBehaviour
+public class PC3 : MonoBehaviour, IComputer
 {
     [Header("Platform Settings")]
     public PlatformActionType actionType;
@@ -134,21 +134,13 @@ public class PC3 : MonoBehaviour
             secondCodePanel.SetActive(true);
             Time.timeScale = 0f;
 
-            ErrorScript4 secondPanelScript = secondCodePanel.GetComponent<ErrorScript4>();
-            if (secondPanelScript != null)
-            {
-                secondPanelScript.SetConnectedComputer(this);
-            }
+            secondCodePanel.SendMessage("SetConnectedComputer", this, SendMessageOptions.DontRequireReceiver);
         }
     }
 
     private void ConnectToPanel()
     {
-        ErrorScript errorScript = codeErrorPanel.GetComponent<ErrorScript>();
-        if (errorScript != null)
-        {
-            errorScript.SetConnectedComputer(this);
-        }
+        codeErrorPanel.SendMessage("SetConnectedComputer", this, SendMessageOptions.DontRequireReceiver);
     }
 
     public void ExecutePlatformAction()
