@@ -82,7 +82,7 @@ namespace UnityEngine
             return component;
         }
 
-        public T AddComponent<T>() where T : Component, new() => (T)Attach(new T());
+        public T AddComponent<T>() where T : Component => (T)Attach(Activator.CreateInstance<T>());
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
@@ -114,7 +114,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
 
         public bool CompareTag(string value) => gameObject.CompareTag(value);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
