@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -26,8 +25,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             var clone = Engine.Clone((GameObject)(Object)original);
-            clone.parent = parent.gameObject;
-            parent.gameObject.children.Add(clone);
+            clone.transform.SetParent(parent);
             return (T)(Object)clone;
         }
 
