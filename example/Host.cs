@@ -61,7 +61,7 @@ public static class Host
                 }
                 break;
             case "type":
-                var input = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<TMP_InputField>()).First(i => i != null);
+                var input = UnityEngine.Object.FindObjectOfType<TMP_InputField>();
                 input.text = argument;
                 input.onSubmit.Invoke(argument);
                 break;
