@@ -60,11 +60,14 @@ public class DropdownLanguage : MonoBehaviour
                 break;
         }
 
-        // Saves the index again and flushes to disk; the load request after this targets the
-        // active scene.
+        // Saves the index again and flushes to disk; only an index the switch does not handle
+        // reloads the active scene, so the SampleScene load above stands.
         PlayerPrefs.SetInt("language", index);
         PlayerPrefs.Save();
-        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+        if (index > 2)
+        {
+            SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+        }
     }
 
     void OnDestroy()

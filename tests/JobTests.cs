@@ -132,6 +132,8 @@ public class JobTests : GameTest
         Assert.True(Find("Lift").transform.position.y > 0.5f);
         Solve("PC_Spawn", "ErrorScript6", 2);
         Assert.True(Active("Bridge"));
+        Solve("PC_Door", "ErrorScript8", 3);
+        Assert.False(Active("Door"));
     }
 
     [Fact]
