@@ -38,7 +38,4 @@ namespace UnityEngine
     {
         public RenderMode renderMode;
     }
-
-    /// <summary>Only named: the scripts import it with using static and call nothing on it.</summary>
-    public sealed class GraphicsBuffer { }
 }
