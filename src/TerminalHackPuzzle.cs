@@ -179,10 +179,9 @@ public class TerminalHackPuzzle : MonoBehaviour
     {
         char[] chars = password.ToCharArray();
     
-        // This is the number of letters left visible, since those indices are removed from the
-        // list and every remaining index is masked. Example: a 9-letter word keeps 4 visible and
-        // masks 5; a 4-letter word keeps 3 and masks 1.
-        int lettersToMask = Mathf.Max(3, password.Length / 2);
+        // This many random indices leave the list and stay visible; every remaining index is
+        // masked. Example: a 9-letter word keeps 4 visible and masks 5; a 4-letter word keeps 3.
+        int lettersToShow = Mathf.Max(3, password.Length / 2);
     
         List<int> availableIndices = new List<int>();
         for (int i = 0; i < chars.Length; i++)
@@ -190,7 +189,7 @@ public class TerminalHackPuzzle : MonoBehaviour
             availableIndices.Add(i);
         }
     
-        for (int i = 0; i < lettersToMask; i++)
+        for (int i = 0; i < lettersToShow; i++)
         {
             if (availableIndices.Count > 0)
             {

@@ -3,7 +3,7 @@ using UnityEngine;
 public class TutorText2 : MonoBehaviour
 {
         public GameObject canvas;
-        private bool escapePressed = false;
+        private bool spacePressed = false;
     private bool aPressed = false;
     private bool dPressed = false;
 
@@ -15,7 +15,7 @@ public class TutorText2 : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {
-            escapePressed = true;
+            spacePressed = true;
         }
 
         if (Input.GetKeyDown(KeyCode.A))
@@ -28,7 +28,7 @@ public class TutorText2 : MonoBehaviour
             dPressed = true;
         }
 
-        if (escapePressed && aPressed && dPressed)
+        if (spacePressed && aPressed && dPressed)
         {
             Debug.Log("ярослав");
             canvas.SetActive(false);
