@@ -268,7 +268,6 @@ public class TerminalHackPuzzle : MonoBehaviour
             PlaySound(accessDeniedSound);
             attemptsLeft--;
 
-            int matchingChars = CountMatchingChars(enteredPassword, correctPassword);
             string hint = GetSimpleHint(enteredPassword, correctPassword);
             yield return StartCoroutine(ShowMessage($"> {hint}", Color.yellow));
             yield return new WaitForSeconds(0.3f);
